@@ -50,8 +50,6 @@ namespace Agilent.B1500.License.Utilities
 		/// </param>
 		public void AddArgs(string[] args)
 		{
-			StringCollection localArgList = this.argList;
-
 			// A null or empty array adds nothing; the parameterless constructor relies on this.
 			if( args != null && args.Length > 0 )
 			{
@@ -60,9 +58,9 @@ namespace Agilent.B1500.License.Utilities
 					// Null, empty and exact-duplicate entries are dropped, so the list keeps only
 					// the first copy of each; "/A" and "-A" are both kept because they differ as
 					// strings.
-					if(k != null && k.Length > 0 && !localArgList.Contains(k))
+					if(k != null && k.Length > 0 && !this.argList.Contains(k))
 					{
-						localArgList.Add(k);
+						this.argList.Add(k);
 					}
 				}
 			}
@@ -127,20 +125,17 @@ namespace Agilent.B1500.License.Utilities
 		/// </returns>
 		public string GetArgValue(string argKey, bool caseSensitive)
 		{
-			StringCollection localArgList = this.argList;
 			int position = this.indexOf(argKey, caseSensitive);
 			string value = string.Empty;
 
 			if(position != -1)
 			{
-				string rawArg = localArgList[position];
+				string rawArg = this.argList[position];
 
 				// The value is everything after the first ':', so "/Path:C:\x" gives "C:\x". A
 				// matched argument with no ':' gives an empty string, the same as an argument that
 				// is absent.
-				char[] DELIMITTER = new char[] { ':' };
-
-				int i = rawArg.IndexOf(DELIMITTER[0]);
+				int i = rawArg.IndexOf(':');
 				if (i != -1)
 					value = rawArg.Substring(i+1);
 			}
@@ -156,7 +151,6 @@ namespace Agilent.B1500.License.Utilities
 		/// </summary>
 		private int indexOf(string argKey, bool caseSensitive)
 		{
-			StringCollection localArgList = this.argList;
 			int position = -1;
 
 			if(argKey != null && argKey.Length > 0)
@@ -165,14 +159,12 @@ namespace Agilent.B1500.License.Utilities
 				// culture.
 				argKey = (caseSensitive) ? argKey : argKey.ToUpper();
 
-				for( int i = 0; i < localArgList.Count; i++ )
+				for( int i = 0; i < this.argList.Count; i++ )
 				{
-					string rawArg = localArgList[i];
+					string rawArg = this.argList[i];
 					rawArg = rawArg.TrimStart( "/-".ToCharArray() );
 
-					char[] DELIMITTER = new char[] { ':' };
-
-					string item = rawArg.Split( DELIMITTER )[ 0 ];
+					string item = rawArg.Split( ':' )[ 0 ];
 
 					item = (caseSensitive) ? item : item.ToUpper();
 
@@ -194,17 +186,16 @@ namespace Agilent.B1500.License.Utilities
 		/// </returns>
 		public override string ToString()
 		{
-			StringCollection localArgList = this.argList;
 			string text = string.Empty;
 
 			// Entries are joined with ", "; an empty list prints "(none)".
-			if(localArgList.Count > 0)
+			if(this.argList.Count > 0)
 			{
-				text += localArgList[0];
+				text += this.argList[0];
 
-				for(int i = 1; i < localArgList.Count; i++)
+				for(int i = 1; i < this.argList.Count; i++)
 				{
-					text += (", " + localArgList[i]);
+					text += (", " + this.argList[i]);
 				}
 			}
 			else
