@@ -113,7 +113,7 @@ namespace Agilent.B1500.License.Utilities
 			}
 		}
 	
-		private void LicenseMgrForm_Load(object sender, EventArgs e)
+		private void LicensingForm_Load(object sender, EventArgs e)
 		{
 			UpdateLicenseView();
 		}
@@ -204,20 +204,20 @@ namespace Agilent.B1500.License.Utilities
 
 			if (ex is NlsException)
 			{
-				NlsException lmex = (NlsException)ex;
+				NlsException nlsex = (NlsException)ex;
 				// Some messages have no usable ID, and reading Id then throws
 				// InvalidNlsMessageKeyException; the text is shown anyway under "not assigned".
 				try
 				{
 					message =
-						"Message ID: " + lmex.NlsMessage.Id + Environment.NewLine +
-						lmex.NlsMessage.Value;
+						"Message ID: " + nlsex.NlsMessage.Id + Environment.NewLine +
+						nlsex.NlsMessage.Value;
 				}
 				catch (InvalidNlsMessageKeyException)
 				{
 					message =
 						"Message ID: not assigned" + Environment.NewLine +
-						lmex.NlsMessage.Value;
+						nlsex.NlsMessage.Value;
 				}
 			}
 			else
@@ -494,7 +494,7 @@ namespace Agilent.B1500.License.Utilities
 			this.Margin = new Padding(2, 3, 2, 3);
 			this.Name = "LicensingForm";
 			this.Text = "Agilent EasyEXPERT License Management Tool";
-			this.Load += new EventHandler(this.LicenseMgrForm_Load);
+			this.Load += new EventHandler(this.LicensingForm_Load);
 			this.mainMenu.ResumeLayout(false);
 			this.mainMenu.PerformLayout();
 			this.mainToolStrip.ResumeLayout(false);
